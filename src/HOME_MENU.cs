@@ -1,0 +1,7 @@
+public enum HOME_MENU
+{
+	HM_MAIN,
+	HM_SUB,
+	HM_QUESTION,
+	HM_MAX
+}

@@ -1,0 +1,7 @@
+public enum MENU_LIST
+{
+	ML_HOME_MENU,
+	ML_QUESTION_DETAILS,
+	ML_POP_UP,
+	ML_MAX
+}

@@ -1,0 +1,4 @@
+public enum SUB_MENU_LIST
+{
+	SML_MAX
+}
