@@ -86,12 +86,7 @@ public class ServerManager : MonoBehaviour
 	{
 		this.SendRequest (this.connectionList, "get_full_level_data", "type=" + theTypeId + "&level=" + theLevelNumber + "&problem=" + theProblemNumber + "&english=" + (theIsEnglish ? 1 : 0), delegate (JSONNode theNode)
 		{
-			ContentDetails tempDetails = ContentManager.instance.GetContentDetail (theTypeId, theLevelNumber, theProblemNumber);
-			if (tempDetails != null)
-			{
-				tempDetails.fullDetails = new FullContentDetails (MiscHelper.instance.GetStringFromDatabase (theNode ["answer"].Value));
-				ContentManager.instance.Save ();
-			}
+			this.UpdateDetails (theTypeId, theLevelNumber, theProblemNumber, theNode, false);
 		});
 	}
 
@@ -99,12 +94,7 @@ public class ServerManager : MonoBehaviour
 	{
 		this.SendRequest (this.connectionList, "get_special_level_data", "fbid=" + Uri.EscapeDataString (theFbId ?? string.Empty) + "&type=" + theTypeId + "&level=" + theLevelNumber + "&problem=" + theProblemNumber + "&english=" + (theIsEnglish ? 1 : 0), delegate (JSONNode theNode)
 		{
-			ContentDetails tempDetails = ContentManager.instance.GetContentDetail (theTypeId, theLevelNumber, theProblemNumber);
-			if (tempDetails != null)
-			{
-				tempDetails.specialDetails = new FullContentDetails (MiscHelper.instance.GetStringFromDatabase (theNode ["answer"].Value));
-				ContentManager.instance.Save ();
-			}
+			this.UpdateDetails (theTypeId, theLevelNumber, theProblemNumber, theNode, true);
 		});
 	}
 
@@ -138,6 +128,25 @@ public class ServerManager : MonoBehaviour
 			}
 			UserManager.instance.Save ();
 		});
+	}
+
+	private void UpdateDetails (int theTypeId, int theLevelNumber, int theProblemNumber, JSONNode theNode, bool theIsSpecial)
+	{
+		ContentDetails tempDetails = ContentManager.instance.GetContentDetail (theTypeId, theLevelNumber, theProblemNumber);
+		if (tempDetails == null)
+		{
+			return;
+		}
+		FullContentDetails tempLoadedDetails = new FullContentDetails (MiscHelper.instance.GetStringFromDatabase (theNode ["answer"].Value));
+		if (theIsSpecial)
+		{
+			tempDetails.specialDetails = tempLoadedDetails;
+		}
+		else
+		{
+			tempDetails.fullDetails = tempLoadedDetails;
+		}
+		ContentManager.instance.Save ();
 	}
 
 	private void SendRequest (Dictionary<WWW, Action<JSONNode>> theList, string theName, string theQuery, Action<JSONNode> theHandler)
