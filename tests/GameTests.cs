@@ -41,7 +41,7 @@ public class GameTests : IDisposable
 		lock (server.requests) return server.requests.Count(r => r.StartsWith(prefix));
 	}
 
-	static void Main(int n) { GameScene.Item<MainMenuItemHelper>(n).SelectButton(); GameScene.Run(); }
+	static void Category(int n) { GameScene.Item<MainMenuItemHelper>(n).SelectButton(); GameScene.Run(); }
 	static void Level(int n) { GameScene.Item<SubMenuItemHelper>(n).SelectButton(); GameScene.Run(); }
 	static void Question(int n) { GameScene.Item<QuestionMenuItemHelper>(n).SelectButton(); GameScene.Run(); }
 	static void Back() { TopBarManager.instance.SelectBackButton(); GameScene.Run(); }
@@ -67,7 +67,7 @@ public class GameTests : IDisposable
 	public void RestartOfflineLoadsCategoriesProgressAndTokensFromTheSave()
 	{
 		Start();
-		Main(1);
+		Category(1);
 		Level(1);
 		ContentManager.instance.GetContentDetail(1, 1, 1).answerDetails.score = 5;
 		ContentManager.instance.Save();
@@ -78,7 +78,7 @@ public class GameTests : IDisposable
 		Start(online: false);
 		Assert.Equal(new[] { "Sejarah", "Geografi", "Hadiah Pulsa", "Coming Soon" }, MainTitles());
 		Assert.Equal(30, UserManager.instance.coins);
-		Main(1);
+		Category(1);
 		Assert.Contains("Score : 5\n1/4", GameScene.Screen());
 		Level(1);
 		Assert.Null(PopUpTitle());
@@ -90,9 +90,9 @@ public class GameTests : IDisposable
 	public void CategoryShowsItsLevelsAndComingSoonItemsDoNothing()
 	{
 		Start();
-		Main(4);
+		Category(4);
 		Assert.Equal(HOME_MENU.HM_MAIN, HomeManager.instance.currentMenu);
-		Main(1);
+		Category(1);
 		string screen = GameScene.Screen();
 		Assert.Contains("Level : 1\nScore : 0\n0/4\nLevel : 2\nScore : 0\n0/3\nComing Soon", screen);
 		Level(3);
@@ -103,14 +103,14 @@ public class GameTests : IDisposable
 	public void SpecialCategoryMasksRedeemersPhonesAndPadsTheList()
 	{
 		Start();
-		Main(3);
+		Category(3);
 		var redeemers = ContentManager.instance.redeemersHelper;
 		Assert.Equal(10, redeemers.Count);
 		Assert.Equal(("andi@example.com", "08123456****"), (redeemers[0].title, redeemers[0].body));
 		Assert.Equal(string.Empty, redeemers[9].title);
 
 		Start(online: false);
-		Main(3);
+		Category(3);
 		Assert.Equal(10, ContentManager.instance.redeemersHelper.Count(r => r.title == string.Empty));
 		Assert.True(ContentManager.instance.isUsingFakeRedeemersList);
 		Level(1);
@@ -122,7 +122,7 @@ public class GameTests : IDisposable
 	public void LevelFetchesItsQuestionsIntoRowsOfThreeWithMarks()
 	{
 		Start();
-		Main(1);
+		Category(1);
 		Level(1);
 		Assert.Equal(1, Requests("get_level_data?type=1&level=1"));
 		Assert.Equal(2, HomeManager.instance.listActiveQuestionObject.Count);
@@ -145,7 +145,7 @@ public class GameTests : IDisposable
 	public void LevelTwoOpensOnceOverSeventyPercentOfLevelOneIsSolved()
 	{
 		Start();
-		Main(1);
+		Category(1);
 		Level(1);
 		for (int i = 1; i <= 2; i++) ContentManager.instance.GetContentDetail(1, 1, i).answerDetails.score = 1;
 		Back();
@@ -163,7 +163,7 @@ public class GameTests : IDisposable
 	{
 		Start();
 		UserManager.instance.isEnglish = true;
-		Main(1);
+		Category(1);
 		Level(2);
 		Assert.Equal("NO ACCESS", PopUpTitle());
 		Assert.False(PopUpManager.instance.goButtonNo.activeSelf);
@@ -186,7 +186,7 @@ public class GameTests : IDisposable
 	public void QuestionFetchesItsDetailsOnceAndSaysNoInternetOffline()
 	{
 		Start();
-		Main(1);
+		Category(1);
 		Level(1);
 		Question(1);
 		Assert.Contains("[question details]", GameScene.Screen());
@@ -202,7 +202,7 @@ public class GameTests : IDisposable
 
 		Start();
 		UserManager.instance.fbId = "42";
-		Main(3);
+		Category(3);
 		Level(1);
 		Question(1);
 		Assert.Equal(1, Requests("get_special_level_data?fbid=42&type=3&level=1&problem=1"));
@@ -214,7 +214,7 @@ public class GameTests : IDisposable
 	public void BackAndEscapeWalkDetailsGridLevelsMainAndCloseTheProfile()
 	{
 		Start();
-		Main(1);
+		Category(1);
 		Level(1);
 		Question(1);
 		Engine.PressKey(KeyCode.Escape);
@@ -319,7 +319,7 @@ public class GameTests : IDisposable
 		FacebookManager.instance.GetScoresFromFacebook();
 		Assert.Equal(("Dewi", "120"), (ContentManager.instance.topScorerList[0].title, ContentManager.instance.topScorerList[0].body));
 
-		Main(1);
+		Category(1);
 		Level(1);
 		ContentManager.instance.GetContentDetail(1, 1, 1).answerDetails.score = 1200;
 		UserManager.instance.UpdateAll();
