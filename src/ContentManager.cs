@@ -49,7 +49,7 @@ public class ContentManager : MonoBehaviour
 		topScorerList = new List<HeaderBannerContent>();
 		for(int i = instance.topScorerList.Count; i <= 9; i++)
 		{
-			HeaderBannerContent theScorer = new HeaderBannerContent(i+i, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+			HeaderBannerContent theScorer = new HeaderBannerContent(i+1, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
 			instance.topScorerList.Add (theScorer);
 		}
 
@@ -288,7 +288,7 @@ public class ContentManager : MonoBehaviour
 				string phoneString = MiscHelper.instance.GetStringFromDatabase(theArrayList [i++].Value);
 				string resultString = MiscHelper.instance.GetStringFromDatabase(theArrayList [i].Value);
 				phoneString = phoneString.Length >= 4 ? phoneString.Substring(0, phoneString.Length - 4) + "****" : "****";
-				HeaderBannerContent newRedeemer = new HeaderBannerContent (i+1, string.Empty, string.Empty, emailString, phoneString, resultString);
+				HeaderBannerContent newRedeemer = new HeaderBannerContent (redeemersHelper.Count + 1, string.Empty, string.Empty, emailString, phoneString, resultString);
 				redeemersHelper.Add (newRedeemer);
 			}
 		}
@@ -297,7 +297,7 @@ public class ContentManager : MonoBehaviour
 		{
 			for (int i = redeemersHelper.Count; i < maxRedeemers; i++) 
 			{
-				HeaderBannerContent newRedeemer = new HeaderBannerContent (i+i, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+				HeaderBannerContent newRedeemer = new HeaderBannerContent (i+1, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
 				redeemersHelper.Add (newRedeemer);
 			}
 		}

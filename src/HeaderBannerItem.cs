@@ -8,8 +8,6 @@ public class HeaderBannerItem : MonoBehaviour
 {
 	#region PUBLIC VARIABLES
 
-	public string urlLogo;
-
 	public UILabel textTitle;
 	public UILabel textBody;
 	public UILabel textSponsored;

@@ -97,7 +97,7 @@ public class HeaderBannerManager : MonoBehaviour
 	public void UpdateBannerContent (GameObject obj, int itemManagerNum)
 	{
 		HeaderBannerItem headerBannerItem = obj.GetComponent<HeaderBannerItem> ();
-		if (headerBannerItem != null && !string.IsNullOrEmpty(this.bannerContentList[itemManagerNum].logoImageUrl) && string.Compare (headerBannerItem.urlLogo, this.bannerContentList[itemManagerNum].logoImageUrl) != 0)
+		if (headerBannerItem != null && headerBannerItem.headerBannerContent != this.bannerContentList[itemManagerNum])
 		{
 				if (headerBannerItem.logoCoroutine != null)
 				{
@@ -168,7 +168,7 @@ public class HeaderBannerManager : MonoBehaviour
 				HeaderBannerContent tempContent = new HeaderBannerContent (int.Parse (tempBannerIdDb), tempBannerWebUrlDb, tempBannerImageUrlDb, tempBannerTitleDb, tempBannerBodyDb, string.Empty);
 				this.bannerContentList.Add (tempContent);
 			}
-				if (backupPromo != null)
+				if (backupPromo != null && backupPromo != tempPromo)
 				{
 						this.bannerContentList.Insert (0, backupPromo);
 				}

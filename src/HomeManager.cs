@@ -243,7 +243,7 @@ public class HomeManager : MonoBehaviour
 					}
 
 					MiscHelper.instance.ChangeText (subMenuItemHelper.textTitle, "Level : " + subMenuItemHelper.levelNumber);
-					MiscHelper.instance.ChangeText (subMenuItemHelper.textScore, "Score : " + MiscHelper.instance.FormatDisplayValue (this.GetTotalScore (tempCategory,subMenuItemHelper.levelNumber)));
+					MiscHelper.instance.ChangeText (subMenuItemHelper.textScore, scoreLocalized);
 					MiscHelper.instance.ChangeText (subMenuItemHelper.textTotalQuestions, this.GetTotalSolvedProblems (tempCategory, subMenuItemHelper.levelNumber) + "/" + tempCategory.contentList [i].totalProblems);
 				}
 			}

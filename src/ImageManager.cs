@@ -45,6 +45,7 @@ public class ImageManager : MonoBehaviour
 			theTexture.mainTexture = tempTexture;
 			yield break;
 		}
+		Destroy (tempTexture);
 		for (int i = 0; i <= theRetryCount; i++)
 		{
 			WWW tempWww = new WWW (theUrl);
@@ -56,9 +57,11 @@ public class ImageManager : MonoBehaviour
 					File.WriteAllBytes (tempPath, tempWww.bytes);
 				}
 				theTexture.mainTexture = tempWww.texture;
+				tempWww.Dispose ();
 				yield break;
 			}
 			Debug.Log ("image failed : " + theUrl + " : " + tempWww.error);
+			tempWww.Dispose ();
 		}
 	}
 

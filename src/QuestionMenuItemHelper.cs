@@ -66,6 +66,7 @@ public class QuestionMenuItemHelper : MonoBehaviour
 					{
 						PopUpManager.instance.SetUpSingleButtonPopup ("NO INTERNET!", "Anda membutuhkan koneksi internet yang aktif untuk mendapatkan quiz terbaru, yang nantinya akan bisa dimainkan secara offline.");
 					}
+					return;
 				}
 			}
 		}
@@ -88,6 +89,7 @@ public class QuestionMenuItemHelper : MonoBehaviour
 					{
 						PopUpManager.instance.SetUpSingleButtonPopup ("NO INTERNET!", "Anda membutuhkan koneksi internet yang aktif untuk mendapatkan quiz terbaru, yang nantinya akan bisa dimainkan secara offline.");
 					}
+					return;
 				}
 			}
 		}

@@ -172,8 +172,10 @@ public class ServerManager : MonoBehaviour
 			if (tempNode == null)
 			{
 				Debug.Log ("request failed : " + tempDoneList [i].url + " : " + tempDoneList [i].error);
+				tempDoneList [i].Dispose ();
 				continue;
 			}
+			tempDoneList [i].Dispose ();
 			tempHandler (tempNode);
 		}
 	}

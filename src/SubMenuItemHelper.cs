@@ -44,7 +44,7 @@ public class SubMenuItemHelper : MonoBehaviour
 		ContentManager.instance.activeType = typeId;
 		ContentManager.instance.activeLevelNumber = levelNumber;
 		ContentHelper tempContentHelper = ContentManager.instance.GetContentHelper (tempCategory, levelNumber);
-		if (tempContentHelper.canBeAccessed == false)
+		if (tempContentHelper != null && tempContentHelper.canBeAccessed == false)
 		{
 			if (levelNumber == 1)
 			{

@@ -54,6 +54,8 @@ public class GameTests : IDisposable
 		GameScene.Build(server.url);
 		Engine.Frame(GameScene.FrameTime);
 		Assert.True(MenuManager.instance.goLoadingScreen.activeSelf);
+		HeaderBannerItem banner = HeaderBannerManager.instance.bannerContentObject;
+		Assert.Equal(("Title A", false), (banner.textTitle.text, banner.textureLogo.gameObject.activeSelf));
 		GameScene.Run();
 		Assert.False(MenuManager.instance.goLoadingScreen.activeSelf);
 		Assert.Equal(new[] { "Sejarah", "Geografi", "Hadiah Pulsa", "Coming Soon" }, MainTitles());
@@ -198,7 +200,7 @@ public class GameTests : IDisposable
 		Application.internetReachability = NetworkReachability.NotReachable;
 		Question(2);
 		Assert.Equal("NO INTERNET!", PopUpTitle());
-		Assert.Equal(MENU_LIST.ML_QUESTION_DETAILS, MenuManager.instance.currentMenu);
+		Assert.Equal(MENU_LIST.ML_HOME_MENU, MenuManager.instance.currentMenu);
 
 		Start();
 		UserManager.instance.fbId = "42";
