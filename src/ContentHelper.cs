@@ -33,7 +33,7 @@ public class ContentHelper
 		this.contentDetails.Add (theDetails);
 	}
 
-	public void UpdatecontentDetails (ContentDetails theDetails, string theTitle, bool theIsSpecial)
+	public void UpdateContentDetails (ContentDetails theDetails, string theTitle, bool theIsSpecial)
 	{
 		theDetails.title = theTitle;
 		theDetails.isSpecial = theIsSpecial;

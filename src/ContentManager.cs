@@ -224,7 +224,7 @@ public class ContentManager : MonoBehaviour
 					else 
 					{
 						tempProblemNumberIterator++;
-						theContentHelper.UpdatecontentDetails (theDetail, tempTitle, theCategory.isSpecial);
+						theContentHelper.UpdateContentDetails (theDetail, tempTitle, theCategory.isSpecial);
 					}
 
 					if (theDetail.liteDetails == null || (theDetail.liteDetails != null && theDetail.liteDetails.isLoaded == false))

@@ -170,15 +170,15 @@ public class HomeManager : MonoBehaviour
 				mainMenuItemHelper.id = ContentManager.instance.categoryList [i].typeId.ToString ();
 			}
 		}
-			GameObject tempObject2;
-			tempObject2 = MenuManager.instance.CreateNewObject (prefabMainMenu, tableMainMenu.transform);
-			this.listActiveMainObject.Add (tempObject2);
-			MainMenuItemHelper mainMenuItemHelper2 = tempObject2.GetComponent<MainMenuItemHelper> ();
-			if (mainMenuItemHelper2 != null)
+			GameObject comingSoonObject;
+			comingSoonObject = MenuManager.instance.CreateNewObject (prefabMainMenu, tableMainMenu.transform);
+			this.listActiveMainObject.Add (comingSoonObject);
+			MainMenuItemHelper comingSoonItemHelper = comingSoonObject.GetComponent<MainMenuItemHelper> ();
+			if (comingSoonItemHelper != null)
 			{
-				MiscHelper.instance.ChangeText (mainMenuItemHelper2.textTitle, "Coming Soon");
-				MiscHelper.instance.ChangeText (mainMenuItemHelper2.textSubtitle, string.Empty);
-				mainMenuItemHelper2.id = string.Empty;
+				MiscHelper.instance.ChangeText (comingSoonItemHelper.textTitle, "Coming Soon");
+				MiscHelper.instance.ChangeText (comingSoonItemHelper.textSubtitle, string.Empty);
+				comingSoonItemHelper.id = string.Empty;
 			}
 		base.StartCoroutine (RepositionMainMenu ());
 	}
@@ -251,14 +251,14 @@ public class HomeManager : MonoBehaviour
 			GameObject comingSoonObject;
 			comingSoonObject = MenuManager.instance.CreateNewObject (prefabSubMenu, tableSubMenu.transform);
 			this.listActiveSubObject.Add (comingSoonObject);
-			SubMenuItemHelper subMenuItemHelper1 = comingSoonObject.GetComponent<SubMenuItemHelper> ();
-			if (subMenuItemHelper1 != null)
+			SubMenuItemHelper comingSoonItemHelper = comingSoonObject.GetComponent<SubMenuItemHelper> ();
+			if (comingSoonItemHelper != null)
 			{
-				subMenuItemHelper1.levelNumber = 0;
-				subMenuItemHelper1.typeId = 0;
-				MiscHelper.instance.ChangeText (subMenuItemHelper1.textTitle, "Coming Soon");
-				MiscHelper.instance.ChangeText (subMenuItemHelper1.textScore, string.Empty);
-				MiscHelper.instance.ChangeText (subMenuItemHelper1.textTotalQuestions, string.Empty);
+				comingSoonItemHelper.levelNumber = 0;
+				comingSoonItemHelper.typeId = 0;
+				MiscHelper.instance.ChangeText (comingSoonItemHelper.textTitle, "Coming Soon");
+				MiscHelper.instance.ChangeText (comingSoonItemHelper.textScore, string.Empty);
+				MiscHelper.instance.ChangeText (comingSoonItemHelper.textTotalQuestions, string.Empty);
 			}
 
 			base.StartCoroutine (RepositionSubMenu ());

@@ -60,11 +60,11 @@ public class SubMenuItemHelper : MonoBehaviour
 				QuestionCategories category = tempCategory;
 				for (int i = 0; i < (levelNumber - 1); i++)
 				{
-					ContentHelper tempTempContentHelper = ContentManager.instance.GetContentHelper (category, i + 1);
-					if (tempTempContentHelper != null)
+					ContentHelper tempPrevContentHelper = ContentManager.instance.GetContentHelper (category, i + 1);
+					if (tempPrevContentHelper != null)
 					{
 						tempTotalSolvedFromPrev += HomeManager.instance.GetTotalSolvedProblems (category, i + 1);
-						tempTotalProblemFromPrev += tempTempContentHelper.totalProblems;
+						tempTotalProblemFromPrev += tempPrevContentHelper.totalProblems;
 					}
 				}
 				if (((float)tempTotalSolvedFromPrev / (float)tempTotalProblemFromPrev) > 0.7f)
