@@ -234,7 +234,7 @@ public class ContentManager : MonoBehaviour
 					}
 					else
 					{
-						theDetail.UpdateLiteDetails (tempEntryId, tempText, tempResult == 1 ? true : false);
+						theDetail.UpdateLiteDetails (tempEntryId, tempText, tempResult == 1);
 					}
 				}
 				instance.Save ();

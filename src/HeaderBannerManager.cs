@@ -46,8 +46,6 @@ public class HeaderBannerManager : MonoBehaviour
 
 	private void Start () 
 	{
-		UISprite logo = this.bannerContentObject.GetComponent<UISprite> ();
-
 		this.currentTimeToScroll = this.maxTimeToScroll;
 		this.UpdateBannerContent (this.bannerContentObject.gameObject, 0);
 	}
@@ -158,7 +156,6 @@ public class HeaderBannerManager : MonoBehaviour
 
 			for (int i = 0; i < bannerListArray.Count; i++)
 			{
-				List<int> bannerMenuReference = new List<int> ();
 				string tempBannerIdDb = MiscHelper.instance.GetStringFromDatabase (bannerListArray [i++].Value);
 				string tempBannerTitleDb = MiscHelper.instance.GetStringFromDatabase (bannerListArray [i++].Value);
 				string tempBannerBodyDb = MiscHelper.instance.GetStringFromDatabase (bannerListArray [i++].Value);

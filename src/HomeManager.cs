@@ -101,7 +101,6 @@ public class HomeManager : MonoBehaviour
 		this.RemoveActiveSubGameObject ();
 		this.RemoveActiveQuestionGameObject ();
 		this.currentMenu = requestedMenu;
-		GameObject tempObject = null;
 		switch (this.currentMenu)
 		{
 		case HOME_MENU.HM_MAIN:
@@ -117,9 +116,6 @@ public class HomeManager : MonoBehaviour
 			TopBarManager.instance.spriteBackButton.gameObject.SetActive (true);
 			TopBarManager.instance.spriteLevel.gameObject.SetActive (true);
 			break;
-		}
-		if (tempObject != null)
-		{
 		}
 	}
 

@@ -57,17 +57,16 @@ public class SubMenuItemHelper : MonoBehaviour
 			{
 				int tempTotalSolvedFromPrev = 0;
 				int tempTotalProblemFromPrev = 0;
-				QuestionCategories category = tempCategory;
 				for (int i = 0; i < (levelNumber - 1); i++)
 				{
-					ContentHelper tempPrevContentHelper = ContentManager.instance.GetContentHelper (category, i + 1);
+					ContentHelper tempPrevContentHelper = ContentManager.instance.GetContentHelper (tempCategory, i + 1);
 					if (tempPrevContentHelper != null)
 					{
-						tempTotalSolvedFromPrev += HomeManager.instance.GetTotalSolvedProblems (category, i + 1);
+						tempTotalSolvedFromPrev += HomeManager.instance.GetTotalSolvedProblems (tempCategory, i + 1);
 						tempTotalProblemFromPrev += tempPrevContentHelper.totalProblems;
 					}
 				}
-				if (((float)tempTotalSolvedFromPrev / (float)tempTotalProblemFromPrev) > 0.7f)
+				if (((float)tempTotalSolvedFromPrev / tempTotalProblemFromPrev) > 0.7f)
 				{
 					if (tempContentHelper != null)
 					{
