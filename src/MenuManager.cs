@@ -63,7 +63,7 @@ public class MenuManager : MonoBehaviour
         long thisTimeSpan = 172800;
         long repeatInterval = 604800;
 
-        MiscHelper.instance.SetupNotificationRepeat(repeatInterval, "Yuk jawab pertanyaan yang baru saja ditambahkan di game ini!", true, 172800);
+        MiscHelper.instance.SetupNotificationRepeat(repeatInterval, "Yuk jawab pertanyaan yang baru saja ditambahkan di game ini!", true, thisTimeSpan);
         MiscHelper.instance.SetupNotificationExact(thisTimeSpan, "10 penjawab pertama akan mendapat berlian untuk ditukar dengan pulsa gratis! Makanya cek terus aplikasinya!", true);
 
         SwitchMenu(MENU_LIST.ML_HOME_MENU);
