@@ -48,10 +48,7 @@ public class SubMenuItemHelper : MonoBehaviour
 		{
 			if (levelNumber == 1)
 			{
-				if (tempContentHelper != null)
-				{
-					tempContentHelper.canBeAccessed = true;
-				}
+				tempContentHelper.canBeAccessed = true;
 			}
 			else
 			{
@@ -68,10 +65,7 @@ public class SubMenuItemHelper : MonoBehaviour
 				}
 				if (((float)tempTotalSolvedFromPrev / tempTotalProblemFromPrev) > 0.7f)
 				{
-					if (tempContentHelper != null)
-					{
-						tempContentHelper.canBeAccessed = true;
-					}
+					tempContentHelper.canBeAccessed = true;
 				}
 				else
 				{
