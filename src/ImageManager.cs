@@ -48,20 +48,20 @@ public class ImageManager : MonoBehaviour
 		Destroy (tempTexture);
 		for (int i = 0; i <= theRetryCount; i++)
 		{
-			WWW tempWww = new WWW (theUrl);
-			yield return tempWww;
-			if (string.IsNullOrEmpty (tempWww.error))
+			using (WWW tempWww = new WWW (theUrl))
 			{
-				if (theIsCached)
+				yield return tempWww;
+				if (string.IsNullOrEmpty (tempWww.error))
 				{
-					File.WriteAllBytes (tempPath, tempWww.bytes);
+					if (theIsCached)
+					{
+						File.WriteAllBytes (tempPath, tempWww.bytes);
+					}
+					theTexture.mainTexture = tempWww.texture;
+					yield break;
 				}
-				theTexture.mainTexture = tempWww.texture;
-				tempWww.Dispose ();
-				yield break;
+				Debug.Log ("image failed : " + theUrl + " : " + tempWww.error);
 			}
-			Debug.Log ("image failed : " + theUrl + " : " + tempWww.error);
-			tempWww.Dispose ();
 		}
 	}
 

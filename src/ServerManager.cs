@@ -168,15 +168,16 @@ public class ServerManager : MonoBehaviour
 		{
 			Action<JSONNode> tempHandler = theList [tempDoneList [i]];
 			theList.Remove (tempDoneList [i]);
-			JSONNode tempNode = string.IsNullOrEmpty (tempDoneList [i].error) ? JSON.Parse (tempDoneList [i].text) : null;
-			if (tempNode == null)
+			using (tempDoneList [i])
 			{
-				Debug.Log ("request failed : " + tempDoneList [i].url + " : " + tempDoneList [i].error);
-				tempDoneList [i].Dispose ();
-				continue;
+				JSONNode tempNode = string.IsNullOrEmpty (tempDoneList [i].error) ? JSON.Parse (tempDoneList [i].text) : null;
+				if (tempNode == null)
+				{
+					Debug.Log ("request failed : " + tempDoneList [i].url + " : " + tempDoneList [i].error);
+					continue;
+				}
+				tempHandler (tempNode);
 			}
-			tempDoneList [i].Dispose ();
-			tempHandler (tempNode);
 		}
 	}
 
